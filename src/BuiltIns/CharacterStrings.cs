@@ -1,0 +1,5 @@
+using ESRI.ArcGIS.MetadataTranslator.Model;
+
+namespace ESRI.ArcGIS.MetadataTranslator.BuiltIns
+{
+}

@@ -1,0 +1,16 @@
+using System.Xml;
+
+namespace ESRI.ArcGIS.MetadataTranslator.IO
+{
+  /// <summary>
+  /// Reads assertions from XML.
+  /// </summary>
+  public interface IXMLssertionReader : IAssertionReader
+  {
+    /// <summary>
+    /// Overloads that read from a loaded document or from a reader.
+    /// </summary>
+    void Read(XmlDocument document);
+    void Read(XmlReader reader);
+  }
+}
