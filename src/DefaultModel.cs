@@ -5,7 +5,7 @@ using System.IO;
 using ESRI.ArcGIS.MetadataTranslator.Model;
 
 using ESRI.ArcGIS.MetadataTranslator.BuiltIns;
-using ESRI.ArcGIS.MetadataTranslator.BuiltIns.NumericComparisons;
+using static ESRI.ArcGIS.MetadataTranslator.BuiltIns.NumericComparisons;
 
 namespace ESRI.ArcGIS.MetadataTranslator {
 	/// <summary>
@@ -249,8 +249,8 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 		
 		/// <summary>
 		/// For each implication, the head and guards are solved together as one conjunction, and
-		/// the body is asserted once per solution found. With no solutions the body is asserted
-		/// unchanged.
+		/// the body's first term is asserted once per solution found. With no bindings that term is
+		/// asserted as it is.
 		/// </summary>
 		public void EvaluateRules() {
 			if(implications.Count == 0) {
@@ -281,11 +281,10 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 					bool anySols = 0 < sols.Count;
 
 					if(matched && !anySols) {
-						Model.IPredicate pred = rule.Body;
-						
-						Assert(pred);
-						
-					} else if(matched) {
+						// Held with no binding: one empty solution asserts the body's first term as it is.
+						sols.Add(new SubstitutionSet());
+					}
+					if(matched) {
 						Model.IPredicate pred = rule.Body;
 						
 						// Descends through the first member of nested predicate containers until a

@@ -85,6 +85,11 @@ public class TermFactory : ITermFactory {
     }
 
      
+    public IStruct CreateStruct(IQNameTerm predicate, ITerm arg1, ITerm arg2, ITerm arg3) {
+        return new StructImpl(predicate, new ITerm[] { arg1, arg2, arg3 });
+    }
+
+     
     public IStruct CreateStruct(IQNameTerm predicate, IList argList) {
         return new StructImpl(predicate, argList);
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Xml;
 using System.Xml.XPath;
 
@@ -49,7 +50,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
             doc.Load(filename);
             // The file name becomes the fallback base for code-list URIs when no xml:base is
             // present.
-            uriResolver.SourceLocator = filename;
+            uriResolver.SourceLocator = new Uri(Path.GetFullPath(filename)).AbsoluteUri;
             read(doc);
         }
 

@@ -1,5 +1,5 @@
-using ESRI.ArcGIS.MetadataTranslator.Parser.MetaParser;
-using ESRI.ArcGIS.MetadataTranslator.Parser.Scanner;
+using static ESRI.ArcGIS.MetadataTranslator.Parser.MetaParser;
+using static ESRI.ArcGIS.MetadataTranslator.Parser.Scanner;
 
 namespace ESRI.ArcGIS.MetadataTranslator.IO
 {

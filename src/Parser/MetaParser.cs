@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using ESRI.ArcGIS.MetadataTranslator.Model;
-using ESRI.ArcGIS.MetadataTranslator.Parser.Tokens;
+using static ESRI.ArcGIS.MetadataTranslator.Parser.Tokens;
 using Util = ESRI.ArcGIS.MetadataTranslator.Util;
 
 namespace ESRI.ArcGIS.MetadataTranslator.Parser

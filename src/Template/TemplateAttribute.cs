@@ -34,8 +34,8 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
             if (!isInit) {
                 init (xmlWriter);
             }
-            // With no namespace, the attribute is written unqualified.
-            if (null == ns || 0 == ns.Length) xmlWriter.WriteStartAttribute (localName, null);
+            // With no namespace, the writer resolves the prefix, if any, from the scope.
+            if (null == ns || 0 == ns.Length) xmlWriter.WriteStartAttribute (prefix, localName, null);
             else {
                 if (null == prefix || 0 == prefix.Length) xmlWriter.WriteStartAttribute (localName, ns);
                 else xmlWriter.WriteStartAttribute (prefix, localName, ns);

@@ -299,6 +299,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template
 				return this.PopulateGoal(template.CreateGoal(id, mode), xmlNode.Attributes);				
 			} else {
 
+				ns.Source = xmlNode;
 				// Match Templates
 				// Update every element that contains a match attribute 
 				// implying a "for-each" block. 
@@ -470,8 +471,8 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template
 
 		// Interpret a standalone XML fragment as a goal node. 
 		private GoalNode PopulateGoal(GoalNode node, XmlAttributeCollection atts) {
-			// Only match, store, select, require and id are allowed. Any other attribute drops the
-			// whole goal.
+			// Only match, store, select, require, min, max and id are allowed. Any other attribute
+			// drops the whole goal.
 			string matchStr = null;
 			string storeStr = null;
 			string selectStr = null;
@@ -485,6 +486,10 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template
 					selectStr = atts[i].Value;
 				} else if ("require".Equals(atts[i].LocalName)) {
 					requireStr = atts[i].Value;
+				} else if ("min".Equals(atts[i].LocalName)) {
+					node.Min = Int32.Parse(atts[i].Value);
+				} else if ("max".Equals(atts[i].LocalName)) {
+					node.Max = Int32.Parse(atts[i].Value);
 				} else if ("id".Equals(atts[i].LocalName)) {
 					// skip, already set in template.addGoal call
 				} else {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using ESRI.ArcGIS.MetadataTranslator.Template;
 
 namespace ESRI.ArcGIS.MetadataTranslator.Template
@@ -14,9 +15,9 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template
 			if (uri.IsAbsoluteUri) {
 				sourceLocator = uri;
 			} else {
-				string comb = "file:///"+workingFolder+"\\"+url;
-				uri = new Uri(comb, UriKind.Absolute);				
-				sourceLocator = uri;
+				// The folder's URI is spelled out in full, so that a '#' in url starts a fragment.
+				Uri folder = new Uri(Path.GetFullPath(workingFolder + Path.DirectorySeparatorChar));
+				sourceLocator = new Uri(new Uri(folder.AbsoluteUri), url);
 			}
 		}
 

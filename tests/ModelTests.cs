@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using ESRI.ArcGIS.MetadataTranslator;
+using Xunit;
+
+public class ModelTests
+{
+    private static IModel Family()
+    {
+        return Clauses.Model(
+            "e:parent(e:tom, e:bob)", "e:parent(e:tom, e:liz)", "e:parent(e:bob, e:ann)",
+            "e:female(e:liz)", "e:female(e:ann)", "e:male(e:bob)");
+    }
+
+    private static string[] Sorted(Solutions sols, string variable)
+    {
+        return Clauses.Values(sols, variable).OrderBy(v => v).ToArray();
+    }
+
+    [Fact]
+    public void AnswersFactsThroughUnification()
+    {
+        IModel model = Family();
+        Assert.Equal(new[] { Clauses.NS + "bob", Clauses.NS + "liz" }, Sorted(Clauses.Query(model, "e:parent(e:tom, v:c)"), "c"));
+        Assert.NotNull(Clauses.Query(model, "e:parent(e:tom, e:bob)"));
+        Assert.Null(Clauses.Query(model, "e:parent(e:ann, v:c)"));
+        Assert.Null(Clauses.Query(model, "e:parent(e:tom)"));
+    }
+
+    [Fact]
+    public void AnswersRulesConjunctionsAndDisjunctions()
+    {
+        IModel model = Family();
+        model.Assert(Clauses.Parse("e:grand(v:x, v:z) <-- e:parent(v:x, v:y), e:parent(v:y, v:z)"));
+        Assert.Equal(new[] { Clauses.NS + "ann" }, Sorted(Clauses.Query(model, "e:grand(e:tom, v:g)"), "g"));
+
+        Assert.Equal(new[] { Clauses.NS + "liz" }, Sorted(Clauses.Query(model, "e:parent(e:tom, v:c), e:female(v:c)"), "c"));
+        Assert.Equal(new[] { Clauses.NS + "bob" }, Sorted(Clauses.Query(model, "e:parent(e:tom, v:c), e:male(v:c)"), "c"));
+        // Alternatives are tried in order up to the first that holds.
+        Assert.Equal(new[] { Clauses.NS + "bob" }, Sorted(Clauses.Query(model, "e:parent(e:nobody, v:c); e:male(v:c)"), "c"));
+        Assert.Null(Clauses.Query(model, "e:parent(e:tom, v:c), e:parent(v:c, e:tom)"));
+    }
+
+    [Fact]
+    public void RecursiveRulesKeepTheirVariablesApartFromTheQuerys()
+    {
+        IModel model = Family();
+        model.Assert(Clauses.Parse("e:ancestor(v:x, v:y) <-- e:parent(v:x, v:y)"));
+        model.Assert(Clauses.Parse("e:ancestor(v:x, v:y) <-- e:parent(v:x, v:z), e:ancestor(v:z, v:y)"));
+        Assert.Equal(new[] { Clauses.NS + "bob", Clauses.NS + "tom" }, Sorted(Clauses.Query(model, "e:ancestor(v:x, e:ann)"), "x"));
+        Assert.Equal(new[] { Clauses.NS + "ann", Clauses.NS + "bob", Clauses.NS + "liz" }, Sorted(Clauses.Query(model, "e:ancestor(e:tom, v:z)"), "z"));
+    }
+
+    [Fact]
+    public void RepeatedVariableMustTakeOneValue()
+    {
+        IModel model = Clauses.Model("e:pair(e:a, e:a)", "e:pair(e:a, e:b)");
+        Assert.Equal(new[] { Clauses.NS + "a" }, Sorted(Clauses.Query(model, "e:pair(v:x, v:x)"), "x"));
+    }
+
+    [Fact]
+    public void EvaluateRulesAssertsTheBodyForEachSolution()
+    {
+        IModel model = Family();
+        model.Assert(Clauses.Parse("e:parent(v:x, v:y), e:female(v:y) --> e:daughter(v:y, v:x)"));
+        model.EvaluateRules();
+        Assert.Equal(new[] { Clauses.NS + "ann", Clauses.NS + "liz" }, Sorted(Clauses.Query(model, "e:daughter(v:d, v:p)"), "d"));
+        Assert.Null(Clauses.Query(model, "e:daughter(e:bob, v:p)"));
+    }
+
+    [Fact]
+    public void GroundImplicationAssertsItsBody()
+    {
+        IModel model = Clauses.Model("e:known", "e:known --> e:flag");
+        model.EvaluateRules();
+        Assert.NotNull(Clauses.Query(model, "e:flag"));
+    }
+
+    [Fact]
+    public void AssertRejectsBuiltInsAndKeepsOnlyGroundFacts()
+    {
+        IModel model = Clauses.Model("e:open(v:x)");
+        Assert.Null(Clauses.Query(model, "e:open(v:y)"));
+        Exception e = Assert.Throws<ApplicationException>(() => model.Assert(Clauses.Parse("s:trim(\"a\", \"a\")")));
+        Assert.StartsWith("Cannot redefine term", e.Message);
+        Assert.Throws<ApplicationException>(() => model.Assert(Clauses.Parse("e:a, e:b")));
+    }
+}
