@@ -560,12 +560,26 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 						
 						Model.IExpression instPred = unification.Instantiate(pred, set);
 						
-						// The body writes its solutions straight into the caller's list, alongside
-						// any from facts and other rules.
-						bool body_success = Eval(instPred, sols);
+						// The body is solved into its own list; the caller gets only the bindings of
+						// the goal's own variables, one set for each body solution.
+						Solutions bodySols = Solutions.Create();
+						bool body_success = Eval(instPred, bodySols);
 						
 						if(body_success) {
 							retval = true;
+							
+							// A body that held with no rows counts as one empty solution.
+							if(bodySols.Count == 0) {
+								bodySols.Add(new SubstitutionSet());
+							}
+							
+							foreach(SubstitutionSet bodySet in bodySols) {
+								SubstitutionSet goalSet = new SubstitutionSet();
+								
+								if(unification.Unify(term, (Model.ITerm)unification.Instantiate(instHead, bodySet), goalSet)) {
+									sols.Add(goalSet);
+								}
+							}
 						}
 						
 						if(tracer != null) {

@@ -51,6 +51,29 @@ public class ModelTests
         Assert.Equal(new[] { Clauses.NS + "ann", Clauses.NS + "bob", Clauses.NS + "liz" }, Sorted(Clauses.Query(model, "e:ancestor(e:tom, v:z)"), "z"));
     }
 
+    private static string[] Rows(Solutions sols, params string[] variables)
+    {
+        return Enumerable.Range(0, sols.Count)
+            .Select(i => string.Join(" ", variables.Select(v => Clauses.Values(sols, v)[i]?.Replace(Clauses.NS, ""))))
+            .OrderBy(r => r).ToArray();
+    }
+
+    [Fact]
+    public void RulesHandBackOnlyTheGoalsBindings()
+    {
+        IModel model = Clauses.Model(
+            "e:c(e:ds2, e:tom, e:owner)", "e:c(e:ds2, e:ann, e:cust)", "e:code(e:owner, \"owner\")",
+            "e:p(e:a, e:b)", "e:p(e:b, e:c)", "e:p(e:c, e:d)", "e:water(e:nile)",
+            "e:role(v:ds, v:name) <-- e:c(v:ds, v:who, v:code), e:code(v:code, v:name)",
+            "e:anc(v:x, v:y) <-- e:p(v:x, v:y)", "e:anc(v:x, v:z) <-- e:p(v:x, v:y), e:anc(v:y, v:z)",
+            "e:kind(v:x, \"river\") <-- e:water(v:x)");
+        string[] both = { "ann owner", "tom owner" };
+        Assert.Equal(both, Rows(Clauses.Query(model, "e:c(e:ds2, v:who, v:code), e:role(e:ds2, v:role)"), "who", "role"));
+        Assert.Equal(both, Rows(Clauses.Query(model, "e:role(e:ds2, v:role), e:c(e:ds2, v:who, v:code)"), "who", "role"));
+        Assert.Equal(new[] { "a b c", "a b d", "b c d" }, Rows(Clauses.Query(model, "e:p(v:y, v:x), e:anc(v:x, v:d)"), "y", "x", "d"));
+        Assert.Equal(new[] { "river" }, Rows(Clauses.Query(model, "e:kind(e:nile, v:k)"), "k"));
+    }
+
     [Fact]
     public void RepeatedVariableMustTakeOneValue()
     {
