@@ -54,7 +54,7 @@ public class ModelTests
     private static string[] Rows(Solutions sols, params string[] variables)
     {
         return Enumerable.Range(0, sols.Count)
-            .Select(i => string.Join(" ", variables.Select(v => Clauses.Values(sols, v)[i]?.Replace(Clauses.NS, ""))))
+            .Select(i => string.Join(" ", variables.Select(v => ESRI.ArcGIS.MetadataTranslator.BuiltIns.IsLiteralPredicate.CoerceLiteral(sols[i][v])?.Replace(Clauses.NS, ""))))
             .OrderBy(r => r).ToArray();
     }
 
