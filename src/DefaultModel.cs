@@ -249,8 +249,8 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 		
 		/// <summary>
 		/// For each implication, the head and guards are solved together as one conjunction, and
-		/// the body's first term is asserted once per solution found. With no bindings that term is
-		/// asserted as it is.
+		/// the terms of the body's first alternative are asserted once per solution found. With no
+		/// bindings they are asserted as they are.
 		/// </summary>
 		public void EvaluateRules() {
 			if(implications.Count == 0) {
@@ -281,16 +281,16 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 					bool anySols = 0 < sols.Count;
 
 					if(matched && !anySols) {
-						// Held with no binding: one empty solution asserts the body's first term as it is.
+						// Held with no binding: one empty solution asserts the body's terms as they are.
 						sols.Add(new SubstitutionSet());
 					}
 					if(matched) {
 						Model.IPredicate pred = rule.Body;
 						
-						// Descends through the first member of nested predicate containers until a
-						// term is reached, so only that term is instantiated and asserted for each
-						// solution.
-						while(!(pred is Model.ITerm)) {
+						// Descends through the first alternative of nested disjunctions until a
+						// conjunction or a term is reached; each of its terms is instantiated and
+						// asserted for each solution.
+						while(!(pred is Model.ITerm) && !(pred is Model.IConjunction)) {
 							Model.IPredicateContainer predCont = pred as Model.IPredicateContainer;
 							if(predCont != null && 0 < predCont.Count) {
 								pred = predCont[0];
@@ -299,10 +299,13 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 							}
 						}
 
+						Model.IPredicate[] preds = pred is Model.IConjunction ? ((Model.IConjunction)pred).Predicates : new Model.IPredicate[] { pred };
 						for(int j = 0; j < sols.Count; j++) {
-							Model.IExpression inst = unification.Instantiate(pred, sols[j]);
-							
-							Assert(inst);
+							foreach(Model.IPredicate bodyTerm in preds) {
+								Model.IExpression inst = unification.Instantiate(bodyTerm, sols[j]);
+								
+								Assert(inst);
+							}
 						}
 					}
 				}
@@ -551,12 +554,15 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 					}
 
 					guards = rule.Guard;
-					// Guards of plain rules are not evaluated here; only the instantiated body
-					// decides success.
+					// The guards are solved in front of the body, as one conjunction with it, so a
+					// guard that does not hold fails the rule and the guards' bindings reach the body.
 					bool any_guard_success = true;
 
 					if(any_guard_success) {
 						Model.IPredicate pred = rule.Body;
+						if(0 < guards.Length) {
+							pred = factory.CreateConjunction(new ArrayList(guards) { rule.Body });
+						}
 						
 						Model.IExpression instPred = unification.Instantiate(pred, set);
 						

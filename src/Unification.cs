@@ -254,16 +254,18 @@ namespace ESRI.ArcGIS.MetadataTranslator
 
 			override public void VisitRule(ESRI.ArcGIS.MetadataTranslator.Model.IRule rule)
 			{
-				// Head and body are instantiated separately, with the same bindings.
+				// Head, guards and body are instantiated separately, with the same bindings.
 				IPredicate	head = rule.Head;
 				IPredicate	body = rule.Body;
 
 				ITerm instHead =
 					(ITerm)Instantiate(head, subset);
+				IPredicate[]	instGuard =
+					InstantatePredicateContainer(terms.CreateConjunction(rule.Guard), subset);
 				IPredicate	instBody =
 					(IPredicate)Instantiate(body, subset);
 
-				push(terms.CreateRule(instHead, instBody, false));
+				push(terms.CreateRule(instHead, instGuard, instBody, rule.IsImplication));
 			}
 		
 			override public void VisitURI(IURITerm uri)
@@ -381,10 +383,9 @@ namespace ESRI.ArcGIS.MetadataTranslator
 				if (subset.Contains(varTerm.VariableLabel))
 				{
 					ITerm value = subset[varTerm.VariableLabel];
-					// A binding that is not ground is treated as another variable. The copy is a
-					// fresh variable with that label, so a chain of bindings is followed one step
-					// only.
-					if (!value.IsGround)
+					// A variable binding is copied as a fresh variable with that label, so a chain of
+					// bindings is followed one step only; any other binding is cloned as it is.
+					if (value.IsVariable)
 					{
 						return factory.CreateVariable(((IVarTerm)value).VariableLabel);
 					}

@@ -26,13 +26,14 @@ public class CodelistTests
     }
 
     [Fact]
-    public void ListNamespaceFallsBackToTheFilesLocation()
+    public void ListNamespaceFallsBackToTheFilesLocationAndCodeSpacesMayBeMissing()
     {
         IModel model = new ModelFactory().CreateModel();
         string file = Path.Combine(Data, "codelists-local.xml");
-        new CodelistCatalogueReader(model).Read(file);
+        new CodelistCatalogueReader(model).Read(Path.GetRelativePath(Directory.GetCurrentDirectory(), file));
 
-        Solutions sols = Clauses.Query(model, "gmx:CT_CodelistCatalogue(v:list, \"dataset\", v:entry)");
-        Assert.Equal(new Uri(file).AbsoluteUri + "#MD_ScopeCode", Clauses.Values(sols, "list").Single());
+        Solutions sols = Clauses.Query(model, "gmx:CT_CodelistCatalogue(v:list, \"dataset\", {v:name, \"\"})");
+        Assert.Equal(new[] { new Uri(file).AbsoluteUri + "#MD_ScopeCode" }, Clauses.Values(sols, "list").Distinct());
+        Assert.Equal(new[] { "data set", "dataset" }, Clauses.Values(sols, "name").OrderBy(n => n));
     }
 }

@@ -39,6 +39,17 @@ public class ModelTests
         // Alternatives are tried in order up to the first that holds.
         Assert.Equal(new[] { Clauses.NS + "bob" }, Sorted(Clauses.Query(model, "e:parent(e:nobody, v:c); e:male(v:c)"), "c"));
         Assert.Null(Clauses.Query(model, "e:parent(e:tom, v:c), e:parent(v:c, e:tom)"));
+
+        // A variable bound to a term that still holds a variable is carried into the next goal.
+        Assert.Equal(new[] { "a" }, Rows(Clauses.Query(Clauses.Model("e:q(e:f(e:a))"), "v:z = e:f(v:y), e:q(v:z)"), "y"));
+    }
+
+    [Fact]
+    public void PlainRulesHoldOnlyWhenTheirGuardsDo()
+    {
+        IModel model = Clauses.Model("e:n(1)", "e:n(5)", "e:big(v:x), s:gt(v:x, 2) <-- e:n(v:x)");
+        Assert.NotNull(Clauses.Query(model, "e:big(5)"));
+        Assert.Null(Clauses.Query(model, "e:big(1)"));
     }
 
     [Fact]
@@ -85,9 +96,10 @@ public class ModelTests
     public void EvaluateRulesAssertsTheBodyForEachSolution()
     {
         IModel model = Family();
-        model.Assert(Clauses.Parse("e:parent(v:x, v:y), e:female(v:y) --> e:daughter(v:y, v:x)"));
+        model.Assert(Clauses.Parse("e:parent(v:x, v:y), e:female(v:y) --> e:daughter(v:y, v:x), e:girl(v:y)"));
         model.EvaluateRules();
         Assert.Equal(new[] { Clauses.NS + "ann", Clauses.NS + "liz" }, Sorted(Clauses.Query(model, "e:daughter(v:d, v:p)"), "d"));
+        Assert.Equal(new[] { Clauses.NS + "ann", Clauses.NS + "liz" }, Sorted(Clauses.Query(model, "e:girl(v:g)"), "g"));
         Assert.Null(Clauses.Query(model, "e:daughter(e:bob, v:p)"));
     }
 
@@ -104,6 +116,8 @@ public class ModelTests
     {
         IModel model = Clauses.Model("e:open(v:x)");
         Assert.Null(Clauses.Query(model, "e:open(v:y)"));
+        // Numbers of equal value are one fact, however they are written.
+        Assert.Equal(1, Clauses.Query(Clauses.Model("e:n(1.0)", "e:n(1)"), "e:n(v:x)").Count);
         Exception e = Assert.Throws<ApplicationException>(() => model.Assert(Clauses.Parse("s:trim(\"a\", \"a\")")));
         Assert.StartsWith("Cannot redefine term", e.Message);
         Assert.Throws<ApplicationException>(() => model.Assert(Clauses.Parse("e:a, e:b")));

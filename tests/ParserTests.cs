@@ -1,3 +1,4 @@
+using System.Xml;
 using ESRI.ArcGIS.MetadataTranslator;
 using ESRI.ArcGIS.MetadataTranslator.Model;
 using ESRI.ArcGIS.MetadataTranslator.Parser;
@@ -49,6 +50,16 @@ public class ParserTests
     }
 
     [Fact]
+    public void LessThanBeforeAnUnlistedOperatorIsATokenOfItsOwn()
+    {
+        Scanner scanner = new Scanner("a <= b");
+        scanner.Read();
+        Assert.True(scanner.Read().IsOperator("<"));
+        Assert.True(scanner.Read().IsOperator("="));
+        Assert.Equal("b", scanner.Read().Identifier);
+    }
+
+    [Fact]
     public void BadClauseRaisesParseExceptionWithItsLineAndColumn()
     {
         MetaParser.ParseException e = Assert.Throws<MetaParser.ParseException>(() => Clauses.Parse("e:a(e:b)\n  e:c"));
@@ -85,5 +96,12 @@ public class ParserTests
         ns.PopContext();
         Assert.Equal("http://outer/", ns.LookUpNamespace("p"));
         Assert.Null(ns.ProcessName("q:name", parts, false));
+
+        // An unprefixed attribute is in no namespace, whatever the default namespace is.
+        ns.DeclarePrefix("", "http://default/");
+        Assert.Equal("", ns.ProcessName("name", parts, true)[0]);
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml("<a xmlns='http://default/'/>");
+        Assert.Equal("", new XmlNamespaceSupport(doc.DocumentElement).ProcessName("name", parts, true)[0]);
     }
 }

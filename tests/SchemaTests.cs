@@ -41,24 +41,24 @@ public class SchemaTests
         ValidationErrors errors = new ValidationErrors(false);
         schema.Observer = new ValidationObserverTee(errors, new ValidationLog(LogFactory.CreateLog("checks"), false));
         LogCapture.Take();
-        bool anyFailure;
+        bool valid;
         try
         {
             LogFactory.Level = LogFactory.LEVEL_DEBUG;
-            anyFailure = schema.ValidateModel(Family());
+            valid = schema.ValidateModel(Family());
         }
         finally
         {
             LogFactory.Level = LogFactory.LEVEL_INFO;
         }
 
-        Assert.True(anyFailure);
+        Assert.False(valid);
         Assert.Equal(new[] { "e:parent($x, $y) --> e:person($y)", "e:person(e:zed)" }, Failed(errors));
         string log = LogCapture.Take();
         Assert.Contains("Starting validation: checks", log);
         Assert.Contains("Failed on: e:person(e:zed)", log);
 
-        Assert.False(schema.ValidateModel(Clauses.Model("e:person(e:tom)", "e:person(e:zed)")));
+        Assert.True(schema.ValidateModel(Clauses.Model("e:person(e:tom)", "e:person(e:zed)")));
     }
 
     [Fact]
@@ -68,8 +68,13 @@ public class SchemaTests
         ValidationErrors stopping = new ValidationErrors(true);
         ValidationErrors all = new ValidationErrors(false);
         schema.Observer = new ValidationObserverTee(all, stopping);
-        Assert.True(schema.ValidateModel(Family()));
+        Assert.False(schema.ValidateModel(Family()));
         Assert.Equal(new[] { "e:parent($x, $y) --> e:person($y)" }, Failed(stopping));
+        Assert.Equal(Failed(stopping), Failed(all));
+
+        all = new ValidationErrors(false);
+        schema.Observer = new ValidationObserverTee(all, new ValidationLog(LogFactory.CreateLog("checks"), true));
+        schema.ValidateModel(Family());
         Assert.Equal(Failed(stopping), Failed(all));
     }
 

@@ -85,9 +85,11 @@ public class TemplateTests
     }
 
     [Fact]
-    public void InlineGoalsResolveTheirElementsPrefixes()
+    public void InlineGoalsResolveTheirElementsPrefixesAndMayStandOnTheRoot()
     {
-        Assert.Contains("<kid>Tom</kid>", Generate("inline.xml", new GeneratorObserverLog(LogFactory.CreateLog("generator"), true)));
+        string output = Generate("inline.xml", new GeneratorObserverLog(LogFactory.CreateLog("generator"), true));
+        Assert.StartsWith("<out ", output);
+        Assert.EndsWith("><kid>Tom</kid></out>", output);
     }
 
     [Fact]

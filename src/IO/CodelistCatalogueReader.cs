@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Xml;
 using System.Xml.XPath;
 
@@ -50,7 +49,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
             doc.Load(filename);
             // The file name becomes the fallback base for code-list URIs when no xml:base is
             // present.
-            uriResolver.SourceLocator = new Uri(Path.GetFullPath(filename)).AbsoluteUri;
+            uriResolver.SourceLocator = filename;
             read(doc);
         }
 
@@ -121,9 +120,8 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
                             XmlElement codeElem = (XmlElement) codeEntryElem.SelectSingleNode("gml:identifier", manager);
                             if (codeElem != null)
                             {
-                                // A missing codeSpace attribute throws a NullReferenceException
-                                // here and below.
-                                string codeSpace = codeElem.Attributes["codeSpace"].Value;
+                                // A missing codeSpace attribute, here and below, reads as "".
+                                string codeSpace = codeElem.GetAttribute("codeSpace");
                                 string codeName = codeElem.InnerText;
 
                                 string identifierCodeName = codeName;
@@ -140,7 +138,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
                                     while (l.MoveNext())
                                     {
                                         XmlElement nameElem = (XmlElement) l.Current;
-                                        codeSpace = nameElem.Attributes["codeSpace"].Value;
+                                        codeSpace = nameElem.GetAttribute("codeSpace");
                                         codeName = nameElem.InnerText;
                                         assert(uri(), codeListID, identifierCodeName, codeSpace, codeName);
                                         count++;

@@ -30,8 +30,11 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
                 {
                     strSourceLocator = value;
                     // Relative paths are accepted here, unlike BaseUri and XmlBaseUri, which must
-                    // be absolute or the Uri constructor throws.
+                    // be absolute or the Uri constructor throws; they are taken from the current
+                    // folder, since a base must be absolute.
                     sourceLocator = new Uri(strSourceLocator, UriKind.RelativeOrAbsolute);
+                    if (!sourceLocator.IsAbsoluteUri)
+                        sourceLocator = new Uri(System.IO.Path.GetFullPath(strSourceLocator));
                 }
                 else
                 {
@@ -95,8 +98,6 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
             }
             else if (null != sourceLocator)
             {
-                // A relative source locator makes this Uri constructor throw, since the base must
-                // be absolute.
                 abs = new Uri(sourceLocator, path).AbsoluteUri;
             }
             else
@@ -119,7 +120,6 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
             }
             if (null != sourceLocator)
             {
-                // AbsoluteUri throws if the locator was stored as a relative URI.
                 return sourceLocator.AbsoluteUri;
             }
             return null;

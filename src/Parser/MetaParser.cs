@@ -142,6 +142,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
             if (log.IsTraceEnabled) { log.Trace("ParseAtom()"); }
 
             ITerm result = null;
+            Location loc = scanner.Peek().Location;
 
             // The order of these tests matters because a numeric literal may also satisfy the
             // plain literal test.
@@ -168,11 +169,10 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
                 this.ThrowParseException("Literal, Number, URI or QName expected, found: " + scanner.Peek());
             }
 
-            // This overwrites the token's own location with that of the following token, because
-            // the atom has already been consumed at this point.
+            // The atom takes the location of its own token, read before it was consumed.
             if (result != null)
             {
-                ((ILocatable)result).Location = scanner.Peek().Location;
+                ((ILocatable)result).Location = loc;
             }
 
             return result;

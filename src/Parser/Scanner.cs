@@ -116,6 +116,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
 				} 
 			} else {
 				++nextCharColumnNumber;
+				crLfPending = false;
 			}
 		}
 
@@ -144,7 +145,9 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
 				// could be a comment?
 				if (nextChar == '/') {
 					// The character after '/' decides between a line comment, a block comment,
-					// "/=" and a plain "/".
+					// "/=" and a plain "/"; the last two take the position of the '/'.
+					tokenLineNumber = nextCharLineNumber;
+					tokenColumnNumber = nextCharColumnNumber;
 					readNextChar();
 
 					switch (nextChar) {
@@ -237,10 +240,9 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
 				readNextChar();
 				if (nextChar == -1) 
 					throw new ScanException("EOF in string literal");
-				if ((nextChar == '\r') || (nextChar == '\n')) 
-					throw new ScanException("Line break in string literal");
-                
 				while (nextChar != enclosingQuote) {
+					if ((nextChar == '\r') || (nextChar == '\n')) 
+						throw new ScanException("Line break in string literal");
 					sb.Append(UnescapeCharacterLiteral()); 
 				}
 
@@ -262,9 +264,10 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
 						// not URI but actually a op token... let's swallow the rest... 
 						return new Tokens.OperatorToken("<", tokenLineNumber, tokenColumnNumber);
 					// Second character is an operator character, so the longest listed operator
-					// starting with "<" is scanned instead, e.g. "<--".
+					// starting with "<" is scanned instead, e.g. "<--"; where "<" and that character
+					// form none, "<" is a token of its own, e.g. in "<=".
 					if (!hadNonWhitespace && isOperator(nextChar)) 
-						return scanOperators("<" + (char) nextChar); 
+						return scanOperators("<" + (char) nextChar) ?? new Tokens.OperatorToken("<", tokenLineNumber, tokenColumnNumber); 
 					if (nextChar == '>') {
 						// EOURI
 						readNextChar(); 
@@ -325,7 +328,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
 		private char UnescapeCharacterLiteral() {
      
    		  if (nextChar == -1)
-              throw new ScanException("EOF in character literal", Peek().Location); 
+              throw new ScanException("EOF in character literal", new Location(optionalFileName, tokenLineNumber, tokenColumnNumber)); 
    		  char ch = (char) nextChar; 
    		  readNextChar(); 
    		  return ch; 
@@ -492,12 +495,13 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
 								state = 2; /* FIRST_AFTER_DECIMAL */
 							}
 							else if (nextChar == 'E' || nextChar == 'e') {
-								sb.Append('E');
+								sb.Append("0E");
 								readNextChar();
 								state = 3; /* EXPONENT */
 							}
 							else if (nextChar == 'x' || nextChar == 'X') {
-								// The "0x" prefix is dropped, so "0x1F" yields the text "1F".
+								// The digits after "0x" are given in decimal, so "0x1F" yields the
+								// text "31".
 								readNextChar(); 
 								state = 8; /* HEX_GOTTEN */
 							}
@@ -539,10 +543,10 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
 							}
 							else if (nextChar == 'l' || nextChar == 'L') {
 								readNextChar();
-								return StringToLongLiteralToken(sb.ToString());
+								return StringToLongLiteralToken(Convert.ToInt64(sb.ToString(), 16).ToString());
 							}
 							else {
-								return StringToIntegerLiteralToken(sb.ToString());
+								return StringToIntegerLiteralToken(Convert.ToInt64(sb.ToString(), 16).ToString());
 							}
 							break;
 						}

@@ -47,7 +47,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Schema
 		}
 
 		/// <summary>
-		/// Returns true when at least one clause failed, not when the model is valid. Clauses are
+		/// Returns true when the model is valid, false when at least one clause failed. Clauses are
 		/// evaluated in the order they were asserted.
 		/// </summary>
 		public bool ValidateModel(ISolver model)
@@ -90,7 +90,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Schema
 			if (null != observer)
 				observer.EndValidation();
 
-			return bAnyFailure;
+			return !bAnyFailure;
 		}
 
 		
@@ -203,7 +203,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Schema
 		public ValidationLog(ILog log, bool stopOnError)
 		{
 			this.log = log;
-			this.stopOnError = false;
+			this.stopOnError = stopOnError;
 		}
 
 		#region IValidationObserver

@@ -168,16 +168,15 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
                 if (0 != pairs.Length) {
                     for (int i = 0; i < pairs.Length; i++) {
                         // Each pair has the form "prefix:uri"; a leading colon declares the
-                        // default namespace.
+                        // default namespace, and a pair with no colon has no prefix.
                         int colon = pairs [i].IndexOf (":");
                         string prefix = null;
                         string uri = null;
                         if (0 == colon) {
                             prefix = "";
-                        } else {
-                            // Skips the first character of the pair; the prefix runs from index 1
-                            // up to the colon.
-                            prefix = pairs [i].Substring (1, colon - 1);
+                        } else if (0 < colon) {
+                            // The prefix runs from the start of the pair up to the colon.
+                            prefix = pairs [i].Substring (0, colon);
                         }
                         uri = pairs [i].Substring (colon + 1);
                         if (null != prefix) {

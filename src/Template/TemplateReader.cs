@@ -346,7 +346,11 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template
 				// element would produce the goal again, forever. Removing it also keeps it out of
 				// the output.
 				xmlNode.Attributes.Remove(matchAttribute);
-				this.addChild(parentNode, goal);
+				// On the document element there is no parent, and the goal becomes the root.
+				if (parentNode != null)
+					this.addChild(parentNode, goal);
+				else if (this.root == null)
+					root = goal;
 				// The same element is parsed again as a child of the goal. On that pass it becomes
 				// an ordinary TemplateElement.
 				this.Parse(xmlNode, goal);

@@ -32,12 +32,13 @@ namespace ESRI.ArcGIS.MetadataTranslator.Util
 
 		/// <summary>
 		/// Fills parts with namespace, local part and qualified name. An unprefixed name takes
-		/// the default namespace, or "" when none is declared; an undeclared prefix gives null.
+		/// the default namespace, or "" when none is declared or it names an attribute; an
+		/// undeclared prefix gives null.
 		/// </summary>
 		public string[] ProcessName(string qName, string[] parts, bool isAttribute)
 		{
 			int colon = qName.IndexOf(':');
-			string ns = LookUpNamespace(colon == -1 ? "" : qName.Substring(0, colon));
+			string ns = colon == -1 && isAttribute ? "" : LookUpNamespace(colon == -1 ? "" : qName.Substring(0, colon));
 			if (ns == null)
 			{
 				if (colon != -1)

@@ -105,11 +105,11 @@ namespace ESRI.ArcGIS.MetadataTranslator.Util
             int colon = qName.IndexOf( (char) ':');
 
             // An unprefixed name resolves through the default namespace, looked up with the empty
-            // prefix.
+            // prefix; an unprefixed attribute is in no namespace.
             if (colon == (-1))
             {
                 // there is no prefix so look up the default namespace.
-                name[0] = _LookUpNamespace("");
+                name[0] = isAttribute ? "" : _LookUpNamespace("");
 
                 // With no default namespace in scope the name cannot be resolved, so null is
                 // returned and the caller's parts array is left unchanged.
@@ -229,8 +229,11 @@ namespace ESRI.ArcGIS.MetadataTranslator.Util
             }
             else if ( source is XmlNode )
             {
-                // A node resolves the prefix from its own and its ancestors' declarations.
+                // A node resolves the prefix from its own and its ancestors' declarations; it
+                // answers "" for an undeclared prefix, which is made null like the reader's answer.
                 ns = ((XmlNode)source).GetNamespaceOfPrefix(prefix);
+                if (0 < prefix.Length && 0 == ns.Length)
+                    ns = null;
             }
 
             return ns;

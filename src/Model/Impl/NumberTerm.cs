@@ -14,10 +14,6 @@ namespace ESRI.ArcGIS.MetadataTranslator.Model.Impl
 
 		public NumberTerm(string literal) {
 			this.literal = literal;
-			// The hash is taken from the source text while Equals compares values. So "1.0" and
-			// "1" are equal but usually hash differently. Keep this in mind before using
-			// NumberTerm as a dictionary key.
-			this.hashCode = this.literal.GetHashCode();
 			// A comma makes the text parse as French-formatted, so "3,5" becomes 3.5. Without a
 			// comma it parses as US-formatted. Text that fails to parse throws from the
 			// constructor.
@@ -26,6 +22,9 @@ namespace ESRI.ArcGIS.MetadataTranslator.Model.Impl
 			} else {				
 				this.doubleVaue = Convert.ToDouble(literal, enCulture);
 			}
+			// The hash is taken from the value, as Equals compares values, so "1.0" and "1" hash
+			// alike.
+			this.hashCode = this.doubleVaue.GetHashCode();
 		}
 
 		#region Implement ICloneable Interface
