@@ -13,7 +13,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
     /// Turns each code and each of its alternative names into a CT_CodelistCatalogue fact; Count
     /// reports how many facts the last read produced.
     /// </summary>
-    public class CodelistCatalogueReader : IXMLssertionReader
+    public class CodelistCatalogueReader : IXMLAssertionReader
     {
         private IAssert model;
         private const string GMX_NS = "http://www.isotc211.org/2005/gmx";

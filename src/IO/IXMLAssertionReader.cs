@@ -5,7 +5,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
   /// <summary>
   /// Reads assertions from XML.
   /// </summary>
-  public interface IXMLssertionReader : IAssertionReader
+  public interface IXMLAssertionReader : IAssertionReader
   {
     /// <summary>
     /// Overloads that read from a loaded document or from a reader.
