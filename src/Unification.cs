@@ -261,7 +261,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 				ITerm instHead =
 					(ITerm)Instantiate(head, subset);
 				IPredicate[]	instGuard =
-					InstantatePredicateContainer(terms.CreateConjunction(rule.Guard), subset);
+					InstantiatePredicateContainer(terms.CreateConjunction(rule.Guard), subset);
 				IPredicate	instBody =
 					(IPredicate)Instantiate(body, subset);
 
@@ -281,14 +281,14 @@ namespace ESRI.ArcGIS.MetadataTranslator
 			override public void VisitConjunction(ESRI.ArcGIS.MetadataTranslator.Model.IConjunction conj)
 			{
 				IPredicate[]	content =
-					InstantatePredicateContainer(conj, subset);
+					InstantiatePredicateContainer(conj, subset);
 				push(factory.CreateConjunction(content));
 			}
 
 			override public void VisitDisjunction(ESRI.ArcGIS.MetadataTranslator.Model.IDisjunction disj)
 			{
 				IPredicate[]	content =
-					InstantatePredicateContainer(disj, subset);
+					InstantiatePredicateContainer(disj, subset);
 				push(factory.CreateDisjunction(content));
 			}
 
@@ -306,7 +306,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 					// first to determine if there are new structures
 					ITerm[] terms = null;
 
-					terms = InstantateContainer(list, subset);
+					terms = InstantiateContainer(list, subset);
 				
 					push(factory.CreateList(terms));
 				}
@@ -323,7 +323,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 					// iteratively expand the contaned expressions
 					// first to determine if there are new structures
 					ITerm[]		terms = null;
-					terms = InstantateContainer(tuple, subset);
+					terms = InstantiateContainer(tuple, subset);
 				
 					push(factory.CreateTuple(terms));
 				}
@@ -340,7 +340,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 					// iteratively expand the contaned expressions
 					// first to determine if there are new structures
 					ITerm[]		terms = null;
-					terms = InstantateContainer(structure, subset);
+					terms = InstantiateContainer(structure, subset);
 				
 					// The head is cloned, not instantiated, so variables are replaced only in the
 					// arguments.
@@ -351,7 +351,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 		
 			#endregion
 
-			IPredicate[] InstantatePredicateContainer(IPredicateContainer container,
+			IPredicate[] InstantiatePredicateContainer(IPredicateContainer container,
 													  SubstitutionSet subset)
 			{
 				IPredicate[] terms = new IPredicate[container.Count];
@@ -364,7 +364,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 				return terms;
 			}
 
-			ITerm[] InstantateContainer(ITermContainer container,
+			ITerm[] InstantiateContainer(ITermContainer container,
 											 SubstitutionSet subset)
 			{
 				ITerm[] terms = new ITerm[container.Count];

@@ -7,8 +7,8 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
 
         public ContainerNode (string id) : base (id) {}
 
-        public override void AcceptVisitor (IVisitor vistor) {
-            vistor.VisitContainer (this);
+        public override void AcceptVisitor (IVisitor visitor) {
+            visitor.VisitContainer (this);
         }
         public override string ToString () {
             return string.Format (format, ID);

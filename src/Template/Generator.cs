@@ -397,7 +397,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
                         
                         if (!goal.HasChildren) {
                             // A leaf goal is where a calling template's children are expanded.
-                            GoalSucceessNoChildren (s);
+                            GoalSuccessNoChildren (s);
                         } else {
                             iterateChildren (goal);
                         }
@@ -412,7 +412,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
                     } else if (goal.HasChildren) {
                         iterateChildren (goal);
                     } else {
-                        this.GoalSucceessNoChildren (this.peekCurrentSubstitutionSet ());
+                        this.GoalSuccessNoChildren (this.peekCurrentSubstitutionSet ());
                     }
                 }
             } else {
@@ -459,7 +459,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
         /// Expands the caller's children at a leaf goal when all watched variables are bound;
         /// otherwise logs the unbound names at debug level.
         /// </summary>
-        private void GoalSucceessNoChildren (SubstitutionSet subset) {
+        private void GoalSuccessNoChildren (SubstitutionSet subset) {
             if ((0 < fragmentWatchStack.Count)) {
                 FragmentWatch fw = (FragmentWatch)fragmentWatchStack.Peek ();
                 if (fw.IsWatchAllBound (subset)) {

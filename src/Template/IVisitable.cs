@@ -9,7 +9,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template
 	  /// Calls the visit method of the visitor object.  This allows the visitor
 	  /// to apply any changes that it needs to the instance.
 	  /// </summary>
-	  /// <param name="vistor">object that has been introduced to the node</param>
-	  void AcceptVisitor(IVisitor vistor);
+	  /// <param name="visitor">object that has been introduced to the node</param>
+	  void AcceptVisitor(IVisitor visitor);
 	}
 }

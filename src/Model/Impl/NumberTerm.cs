@@ -18,13 +18,13 @@ namespace ESRI.ArcGIS.MetadataTranslator.Model.Impl
 			// comma it parses as US-formatted. Text that fails to parse throws from the
 			// constructor.
 			if (literal.IndexOf(COMMA) >= 0) {
-				this.doubleVaue = Convert.ToDouble(literal, frCulture);
+				this.doubleValue = Convert.ToDouble(literal, frCulture);
 			} else {				
-				this.doubleVaue = Convert.ToDouble(literal, enCulture);
+				this.doubleValue = Convert.ToDouble(literal, enCulture);
 			}
 			// The hash is taken from the value, as Equals compares values, so "1.0" and "1" hash
 			// alike.
-			this.hashCode = this.doubleVaue.GetHashCode();
+			this.hashCode = this.doubleValue.GetHashCode();
 		}
 
 		#region Implement ICloneable Interface
@@ -98,13 +98,13 @@ namespace ESRI.ArcGIS.MetadataTranslator.Model.Impl
 		public int ToInt() {
 			// Convert rounds to the nearest value with ties going to even, so 2.5 becomes 2.
 			// Values out of range throw OverflowException.
-			return Convert.ToInt32(doubleVaue);
+			return Convert.ToInt32(doubleValue);
 		}
 		public long ToLong() {
-			return Convert.ToInt64(doubleVaue);
+			return Convert.ToInt64(doubleValue);
 		}
 		public double ToDouble() {
-			return doubleVaue;
+			return doubleValue;
 		}
 
 		#endregion
@@ -120,7 +120,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Model.Impl
 			if (this == obj) return true;
 			if (obj is NumberTerm) {
 				NumberTerm other = (NumberTerm) obj;
-				return this.doubleVaue == other.doubleVaue;
+				return this.doubleValue == other.doubleValue;
 			} else {
 				return false;
 			}
@@ -131,13 +131,13 @@ namespace ESRI.ArcGIS.MetadataTranslator.Model.Impl
 		/// </summary>
 		/// <returns></returns>
 		public override string ToString() {			
-			return doubleVaue.ToString(enCulture);			
+			return doubleValue.ToString(enCulture);			
 		}
 		#endregion
 
 		#region Private Members
 		private string literal = null;		
-		private double doubleVaue;
+		private double doubleValue;
 		private int hashCode = -1;
 		#endregion
 	}
