@@ -416,10 +416,10 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 		private class ExpressionSolver : AbstractExpressionVisitor {
 			private bool success;
 			private Solutions sols;
-			private DefaultModel coll;
+			private DefaultModel model;
 			
-			public ExpressionSolver(DefaultModel coll, Solutions sols) {
-				this.coll = coll;
+			public ExpressionSolver(DefaultModel model, Solutions sols) {
+				this.model = model;
 				this.sols = sols;
 			}
 	
@@ -433,15 +433,15 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 			}
 			
 			public override void VisitStruct(Model.IStruct structure) {
-				success = coll._Eval(structure, sols);
+				success = model._Eval(structure, sols);
 			}
 
 			public override void VisitQName(Model.IQNameTerm qname) {
-				success = coll._Eval(qname, sols);
+				success = model._Eval(qname, sols);
 			}
 			
 			public override void VisitTuple(Model.ITuple tuple) {
-				success = coll._Eval(tuple, sols);
+				success = model._Eval(tuple, sols);
 			}
 			
 			/// <summary>
@@ -453,21 +453,21 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 					return;
 				}
 				
-				ImplicationSolver solver = new ImplicationSolver(coll);
+				ImplicationSolver solver = new ImplicationSolver(model);
 				success = solver.Eval(rule, sols);
 			}
 			
 			public override void VisitURI(Model.IURITerm uri) {
-				success = coll._Eval(uri, sols);
+				success = model._Eval(uri, sols);
 			}
 			
 			public override void VisitConjunction(Model.IConjunction conj) {
-				ISolver solver = coll.CreateConjunctionSolver();
+				ISolver solver = model.CreateConjunctionSolver();
 				success = solver.Eval(conj, sols);
 			}
 
 			public override void VisitDisjunction(Model.IDisjunction disj) {
-				ISolver solver = new DisjunctionSolver(coll);
+				ISolver solver = new DisjunctionSolver(model);
 				success = solver.Eval(disj, sols);
 			}
 		}

@@ -76,7 +76,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 		/// <summary>
 		/// Keyed by TypeDef.Term. Lookups match on the term's own Equals and GetHashCode.
 		/// </summary>
-		private Hashtable	typeDefArrayList = new Hashtable();
+		private Hashtable	typeDefTable = new Hashtable();
 
 		public TypeDefCollection()
 		{
@@ -86,7 +86,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 		{
 			// Hashtable.Add throws on a duplicate key, so a second TypeDef with an equal term is
 			// rejected, not replaced.
-			typeDefArrayList.Add(typeDef.Term, typeDef);
+			typeDefTable.Add(typeDef.Term, typeDef);
 		}
 
 		public bool Contains(ITerm term)
@@ -95,7 +95,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 			// entry.
 			if (term.IsStruct)
 				term = term.AsStruct().Head;
-			return typeDefArrayList.Contains(term);
+			return typeDefTable.Contains(term);
 		}
 
 		public TypeDef Get(ITerm term)
@@ -103,7 +103,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 			if (term.IsStruct)
 				term = term.AsStruct().Head;
 			// Returns null when no entry exists for the term.
-			return (TypeDef) typeDefArrayList[term];
+			return (TypeDef) typeDefTable[term];
 		}
 	}
 

@@ -13,7 +13,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 		private static	TermFactory	factory = new TermFactory();
 		private static  ILog          log = LogFactory.CreateLog("Unification");
 
-		private bool		literalInfo;
+		private bool		languageInfo;
 		private bool		higherOrder;
 		private InstantiationHelper insHelper = new InstantiationHelper();
 
@@ -96,7 +96,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 			{
 				// With LanguageInfo set, a literal matches a tuple by its first element only. An
 				// empty tuple always fails.
-				if (literalInfo)
+				if (languageInfo)
 				{
 					if (term1.IsTuple
 						&& term2.IsLiteral)
@@ -182,8 +182,8 @@ namespace ESRI.ArcGIS.MetadataTranslator
 
 		public bool LanguageInfo
 		{
-			get {return literalInfo; }
-			set {literalInfo = value; }
+			get {return languageInfo; }
+			set {languageInfo = value; }
 		}
 
 		public IExpression	Instantiate(IExpression expr, SubstitutionSet subset)

@@ -85,12 +85,12 @@ namespace ESRI.ArcGIS.MetadataTranslator.BuiltIns
         /// The texts of the arguments joined by spaces; an argument with no text is written as it
         /// prints.
         /// </summary>
-        internal static string Line(IStruct title)
+        internal static string Line(IStruct structure)
         {
-            string[] texts = new string[title.Count];
-            for (int i = 0; i < title.Count; i++)
+            string[] texts = new string[structure.Count];
+            for (int i = 0; i < structure.Count; i++)
             {
-                texts[i] = IsLiteralPredicate.CoerceLiteral(title[i]) ?? title[i].ToString();
+                texts[i] = IsLiteralPredicate.CoerceLiteral(structure[i]) ?? structure[i].ToString();
             }
             return String.Join(" ", texts);
         }

@@ -14,10 +14,10 @@ namespace ESRI.ArcGIS.MetadataTranslator.BuiltIns
         {
             if (expr is IStruct)
             {
-                IStruct title = expr as IStruct;
-                if (1 == title.Count)
+                IStruct structure = expr as IStruct;
+                if (1 == structure.Count)
                 {
-                    ITerm term = title[0];
+                    ITerm term = structure[0];
                     return term.IsGround;
                 }
             }
@@ -35,10 +35,10 @@ namespace ESRI.ArcGIS.MetadataTranslator.BuiltIns
         {
             if (expr is IStruct)
             {
-                IStruct title = expr as IStruct;
-                if (1 == title.Count)
+                IStruct structure = expr as IStruct;
+                if (1 == structure.Count)
                 {
-                    ITerm term = title[0];
+                    ITerm term = structure[0];
                     return term.IsVariable;
                 }
             }

@@ -22,11 +22,11 @@ namespace ESRI.ArcGIS.MetadataTranslator.BuiltIns
             {
                 if (expr is IStruct)
                 {
-                    IStruct title = expr as IStruct;
-                    if (2 == title.Count)
+                    IStruct structure = expr as IStruct;
+                    if (2 == structure.Count)
                     {
-                        ITerm term = title[0];
-                        ITerm term2 = title[1];
+                        ITerm term = structure[0];
+                        ITerm term2 = structure[1];
 
                         // A non-numeric argument, including an unbound variable, makes the
                         // comparison fail instead of raising an error.
@@ -39,12 +39,12 @@ namespace ESRI.ArcGIS.MetadataTranslator.BuiltIns
                             return false;
                         }
 
-                        INumberTerm term3 = term.AsNumber();
-                        INumberTerm term4 = term2.AsNumber();
+                        INumberTerm number = term.AsNumber();
+                        INumberTerm number2 = term2.AsNumber();
 
                         // Both sides are compared as doubles, so an integer and a decimal with the
                         // same value compare equal, e.g. 2 and 2.0 satisfy EQ.
-                        return Eval(op, term3.ToDouble(), term4.ToDouble());
+                        return Eval(op, number.ToDouble(), number2.ToDouble());
                     }
                 }
                 return false;

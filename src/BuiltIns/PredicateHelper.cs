@@ -36,10 +36,10 @@ namespace ESRI.ArcGIS.MetadataTranslator.BuiltIns
         {
             if (expr is IStruct)
             {
-                IStruct title = expr as IStruct;
-                if (count == title.Count)
+                IStruct structure = expr as IStruct;
+                if (count == structure.Count)
                 {
-                    return title.Terms;
+                    return structure.Terms;
                 }
             }
             return null;

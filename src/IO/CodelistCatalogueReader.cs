@@ -77,12 +77,12 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
             manager.AddNamespace("", "");   // use default namespace if one is defined, i.e. assigned an empty prefix
 
             // Check for baseURL
-            XmlAttribute some = (XmlAttribute)xmlDoc.SelectSingleNode("//gmx:CT_CodelistCatalogue/@xml:base", manager);
-            if (some != null)
+            XmlAttribute xmlBaseAttr = (XmlAttribute)xmlDoc.SelectSingleNode("//gmx:CT_CodelistCatalogue/@xml:base", manager);
+            if (xmlBaseAttr != null)
             {
                 // XmlBaseUri can be set only once; a second document with xml:base on the same
                 // reader throws.
-                uriResolver.XmlBaseUri = some.Value;
+                uriResolver.XmlBaseUri = xmlBaseAttr.Value;
             }
 
             XmlNodeList nodelist = xmlDoc.SelectNodes("//gmx:CodeListDictionary", manager);
@@ -94,21 +94,21 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
             IEnumerator j = nodelist.GetEnumerator();
             while (j.MoveNext())
             {
-                XmlElement thing = (XmlElement) j.Current;
+                XmlElement dictionaryElem = (XmlElement) j.Current;
                 // Dictionaries without gml:id are skipped, since the id names the code list in
                 // every fact.
-                XmlAttribute idAttr = thing.Attributes["id", GML_NS];
+                XmlAttribute idAttr = dictionaryElem.Attributes["id", GML_NS];
                 if (idAttr != null)
                 {
                     string codeListID = idAttr.Value;
 
-                    XmlNodeList nodelist2 = thing.SelectNodes("gmx:codeEntry/gmx:CodeDefinition", manager);
-                    if (nodelist2 == null || nodelist2.Count == 0)
+                    XmlNodeList definitionList = dictionaryElem.SelectNodes("gmx:codeEntry/gmx:CodeDefinition", manager);
+                    if (definitionList == null || definitionList.Count == 0)
                     {
                         continue;
                     }
 
-                    IEnumerator k = nodelist2.GetEnumerator();
+                    IEnumerator k = definitionList.GetEnumerator();
                     while (k.MoveNext())
                     {
                         XmlElement codeEntryElem = (XmlElement) k.Current;
@@ -131,10 +131,10 @@ namespace ESRI.ArcGIS.MetadataTranslator.IO
                                 count++;
 
                                 // And now the alternativeExpression is the gml:name element
-                                XmlNodeList nodelist3 = codeEntryElem.SelectNodes("gml:name", manager);
-                                if (nodelist3 != null && nodelist3.Count > 0)
+                                XmlNodeList nameList = codeEntryElem.SelectNodes("gml:name", manager);
+                                if (nameList != null && nameList.Count > 0)
                                 {
-                                    IEnumerator l = nodelist3.GetEnumerator();
+                                    IEnumerator l = nameList.GetEnumerator();
                                     while (l.MoveNext())
                                     {
                                         XmlElement nameElem = (XmlElement) l.Current;

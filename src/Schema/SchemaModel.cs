@@ -53,7 +53,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Schema
 		public bool ValidateModel(ISolver model)
 		{
 			IExpression	clause = null;
-			bool		bContinue = false;
+			bool		bStop = false;
 			bool		bAnyFailure = false;
 
 			if (null != observer)
@@ -62,7 +62,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Schema
 			{
 				// A true result from ValidationFailed ends the loop before the next clause, so the
 				// remaining clauses are not evaluated.
-				if (bContinue)
+				if (bStop)
 					break;
 
 				clause = (IExpression)clauses[i];
@@ -83,7 +83,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Schema
 				{
 					bAnyFailure = true;
 					if (null != observer)
-						bContinue = observer.ValidationFailed(clause);
+						bStop = observer.ValidationFailed(clause);
 				}
 			}
 			// EndValidation runs whether or not the loop stopped early.

@@ -522,8 +522,8 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
             if (goal.HasGoal) {
                 Solutions temp = Solutions.Create ();
                 // Variables already bound in scope are substituted into the query before solving.
-                IExpression i1 = unify.Instantiate (goal.Match, this.peekCurrentSubstitutionSet ());
-                bool success = solver.Eval (i1, temp);
+                IExpression query = unify.Instantiate (goal.Match, this.peekCurrentSubstitutionSet ());
+                bool success = solver.Eval (query, temp);
 
                 if (null != goal.Store) {
                     if (solStore.ContainsKey (goal.Store)) {
@@ -539,11 +539,11 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
 
                 if (log.IsDebugEnabled) {
                     // Instantiated again only for the log line.
-                    IExpression i1Text = unify.Instantiate (goal.Match, this.peekCurrentSubstitutionSet ());
+                    IExpression queryText = unify.Instantiate (goal.Match, this.peekCurrentSubstitutionSet ());
                     if (success) {
-                        log.Debug ("SUCCEEDED (" + temp.Count + "): " + goal.ModeString () + " " + i1Text);
+                        log.Debug ("SUCCEEDED (" + temp.Count + "): " + goal.ModeString () + " " + queryText);
                     } else {
-                        log.Debug ("FAILED: " + goal.ModeString () + " " + i1Text);
+                        log.Debug ("FAILED: " + goal.ModeString () + " " + queryText);
                     }
                 }
 
