@@ -13,8 +13,8 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 	/// registered in the constructor, and answers queries against them.
 	/// </summary>
 	public class DefaultModel : IModel, IAssert, ISolver, IExtendLogic {
-		private const string SchemaNamespace = "http://www.esri.com/metadata/translator/schema/";
-		private const string ControlNamespace = "http://www.esri.com/metadata/translator/ctrl/";
+		private const string SchemaNamespace = Namespaces.NS_SCHEMA;
+		private const string ControlNamespace = Namespaces.NS_CONTROL;
 
 		private TermFactory factory = new TermFactory();
 		private Hashtable stmts;

@@ -405,7 +405,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
                 ITerm arg2 = _ParseTerm();
 
                 // create a struct with unify.
-                IQNameTerm pred = factory.CreateQName("http://www.esri.com/metadata/translator/schema/", "unify");
+                IQNameTerm pred = factory.CreateQName(Namespaces.NS_SCHEMA, "unify");
                 // The unify predicate is an ordinary struct in this fixed schema namespace, so
                 // rule evaluation matches it by that namespace URI.
                 IStruct struc = factory.CreateStruct(pred, term, arg2);
@@ -683,7 +683,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
                 ITerm arg1 = terms[0];
                 ITerm arg2 = ParseTerm();
 
-                IQNameTerm pred = factory.CreateQName("http://www.esri.com/metadata/translator/schema/", "unify");
+                IQNameTerm pred = factory.CreateQName(Namespaces.NS_SCHEMA, "unify");
                 IStruct struc = factory.CreateStruct(pred, arg1, arg2);
                 return (IExpression)struc;
             }
@@ -785,7 +785,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
             {
                 // Names bound to the var namespace become variables named by their local part
                 // rather than QName atoms.
-                if ("http://www.esri.com/metadata/translator/var/".Equals(name[0]))
+                if (Namespaces.NS_VAR.Equals(name[0]))
                 {
                     if (log.IsTraceEnabled)
                     {

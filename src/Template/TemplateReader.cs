@@ -21,23 +21,23 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template
 		public const string GOAL_NS = "http://www.esri.com/metadata/translator/template/";
 
 		// Goal modes handed to the template when creating goal nodes.
-		private const int FOR_EACH = 1;
+		private const int FOR_EACH = GoalNode.FOR_ALL;
 		/// <summary>
 		/// These codes are passed to CreateGoal. Element form and inline form map "for"
 		/// differently: FOR_ELEMENT for the element, FOR_INLINE for the attribute.
 		/// </summary>
-		private const int FOR_ONE = 2;
-		private const int TEST = 3;
-		private const int VALUE_OF = 4;
-		private const int TEMPLATE = 5;
-		private const int FOR_INLINE = 6;
-		private const int FOR_SOME = 7;
-		private const int FOR_NONE = 8;
-		private const int FOR_RANGE = 9;
-		private const int FOR_A = 10;
-		private const int FOR_FIRST = 11;
-		private const int FOR_ELEMENT = 12;
-		private const int FOR_NOT_ANY = 13;
+		private const int FOR_ONE = GoalNode.FOR_ONE;
+		private const int TEST = GoalNode.TEST;
+		private const int VALUE_OF = GoalNode.VALUEOF;
+		private const int TEMPLATE = GoalNode.FRAGMENT;
+		private const int FOR_INLINE = GoalNode.FOR_UNKNOWN;
+		private const int FOR_SOME = GoalNode.FOR_SOME;
+		private const int FOR_NONE = GoalNode.FOR_NONE;
+		private const int FOR_RANGE = GoalNode.FOR_RANGE;
+		private const int FOR_A = GoalNode.FOR_A;
+		private const int FOR_FIRST = GoalNode.FOR_FIRST;
+		private const int FOR_ELEMENT = GoalNode.FOR;
+		private const int FOR_NOT_ANY = GoalNode.FOR_NOT_ANY;
 
 		#region Constructor
 		
