@@ -97,9 +97,7 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 			
 			// The predicate succeeded without producing bindings, so the same substitution set
 			// carries on to the next predicate.
-			bool last_ret = _Eval(index + 1, subset);
-			
-			return last_ret;
+			return _Eval(index + 1, subset);
 		}
 	}
 }

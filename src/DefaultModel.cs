@@ -370,8 +370,7 @@ namespace ESRI.ArcGIS.MetadataTranslator {
 			// A new visitor per call, so nested and recursive Eval calls never share the success
 			// flag or solution list.
 			ExpressionSolver exprSolver = new ExpressionSolver(this, sols);
-			bool retval = exprSolver.Eval(expr);
-			return retval;
+			return exprSolver.Eval(expr);
 		}
 		
 		private bool builtInEval(Model.ITerm term, Solutions sols) {

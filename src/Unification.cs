@@ -304,9 +304,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 				{
 					// iteratively expand the contaned expressions
 					// first to determine if there are new structures
-					ITerm[] terms = null;
-
-					terms = InstantiateContainer(list, subset);
+					ITerm[] terms = InstantiateContainer(list, subset);
 				
 					push(factory.CreateList(terms));
 				}
@@ -322,8 +320,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 				{
 					// iteratively expand the contaned expressions
 					// first to determine if there are new structures
-					ITerm[]		terms = null;
-					terms = InstantiateContainer(tuple, subset);
+					ITerm[]		terms = InstantiateContainer(tuple, subset);
 				
 					push(factory.CreateTuple(terms));
 				}
@@ -339,8 +336,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 				{
 					// iteratively expand the contaned expressions
 					// first to determine if there are new structures
-					ITerm[]		terms = null;
-					terms = InstantiateContainer(structure, subset);
+					ITerm[]		terms = InstantiateContainer(structure, subset);
 				
 					// The head is cloned, not instantiated, so variables are replaced only in the
 					// arguments.
@@ -357,8 +353,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 				IPredicate[] terms = new IPredicate[container.Count];
 				for (int i = 0; i < terms.Length; ++i)
 				{
-					IPredicate term = (IPredicate)Instantiate(container[i], subset);
-					terms[i] = term;
+					terms[i] = (IPredicate)Instantiate(container[i], subset);
 				}
 
 				return terms;
@@ -370,8 +365,7 @@ namespace ESRI.ArcGIS.MetadataTranslator
 				ITerm[] terms = new ITerm[container.Count];
 				for (int i = 0; i < terms.Length; ++i)
 				{
-					ITerm term = (ITerm)Instantiate(container[i], subset);
-					terms[i] = term;
+					terms[i] = (ITerm)Instantiate(container[i], subset);
 				}
 
 				return terms;

@@ -119,15 +119,15 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
             // prefix resolution, which may instead yield a variable.
             if (token is URIToken)
             {
-                result = factory.CreateURI((string)token.Identifier);
+                result = factory.CreateURI(token.Identifier);
             }
             else
             {
-                result = this.parseQName((string)token.Identifier, false);
+                result = this.parseQName(token.Identifier, false);
             }
 
             // set the Location into the Term if it is a Locatable.
-            if ((object)result != null)
+            if (result != null)
             {
                 ((ILocatable)result).Location = token.Location;
             }        
@@ -198,7 +198,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
                 this.ThrowParseException("QName expected");
             }
             
-            ITerm qNameTerm = parseQName( (string)token.Identifier, false );
+            ITerm qNameTerm = parseQName( token.Identifier, false );
 
 
             // set the Location into the Term.
@@ -230,7 +230,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
             {
                 ITerm term = ParseTerm();
 
-                if (log.IsTraceEnabled) log.Trace("... adding " + (object)term);
+                if (log.IsTraceEnabled) log.Trace("... adding " + term);
 
                 list.Add(term);
 
@@ -520,7 +520,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
 
             ITerm atomTerm = ParseAtom();
 
-            if (log.IsTraceEnabled) { log.Trace("...found " + (object)atomTerm); }
+            if (log.IsTraceEnabled) { log.Trace("...found " + atomTerm); }
 
             // look-ahead and see if this atom is a Struct name, and then make
             // it into such via this if it's a '('
@@ -569,14 +569,9 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
         /// <returns>the IConjuction parsed.</returns>
         public IConjunction ParseConjunction()
         {
-            // The empty array is replaced immediately below; an empty conjunction is never
-            // produced because the term list always holds at least one term.
-            ITerm[] cterms = new ITerm[0];
-            ITerm[] list = this.ParseTermList() ;
-
-            cterms = list ;
-
-            return factory.CreateConjunction(cterms);
+            // An empty conjunction is never produced because the term list always holds at least
+            // one term.
+            return factory.CreateConjunction(this.ParseTermList());
         }
 
         /// <summary>
@@ -685,7 +680,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
 
                 IQNameTerm pred = factory.CreateQName(Namespaces.NS_SCHEMA, "unify");
                 IStruct struc = factory.CreateStruct(pred, arg1, arg2);
-                return (IExpression)struc;
+                return struc;
             }
 
             // In a rule the first term is the head, e.g. "h, p1, p2 --> body" gives head h, extra
@@ -723,8 +718,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Parser
             // there are no predicates and this in implicitly true.
             if (terms.Length == 1)
             {
-                // A single term must itself implement IExpression for this cast to succeed.
-                return (IExpression)terms[0];
+                return terms[0];
             }
             else if (terms.Length > 1)
             {

@@ -343,30 +343,25 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
                 if (GoalNode.FOR_NONE == goal.Mode) {
                     error = true;
                     if (null != observer && reportError) stopGenerator = observer.GenerateError (ErrorCode.InvalidForNone, goal, solutions);
-                    else stopGenerator = stopGenerator;
                 } else if (GoalNode.FOR_RANGE == goal.Mode) {
                     // FOR_RANGE needs Min <= count <= Max; e.g. Min 1, Max 3 rejects 0 or 4
                     // solutions.
                     if (solutions.Count > goal.Max) {
                         if (null != observer && reportError) stopGenerator = observer.GenerateError (ErrorCode.InvalidForRange, goal, solutions);
-                        else stopGenerator = stopGenerator;
                         error = true;
                     } else if (solutions.Count < goal.Min) {
                         if (null != observer && reportError) stopGenerator = observer.GenerateError (ErrorCode.InvalidForRange, goal, solutions);
-                        else stopGenerator = stopGenerator;
                         error = true;
                     }
                 } else if (GoalNode.FOR_A == goal.Mode) {
                     // FOR_A allows zero or one solution; FOR_ONE demands exactly one.
                     if (1 < solutions.Count) {
                         if (null != observer && reportError) stopGenerator = observer.GenerateError (ErrorCode.InvalidForA, goal, solutions);
-                        else stopGenerator = stopGenerator;
                         error = true;
                     }
                 } else if (GoalNode.FOR_ONE == goal.Mode) {
                     if (1 != solutions.Count) {
                         if (null != observer && reportError) stopGenerator = observer.GenerateError (ErrorCode.InvalidForOne, goal, solutions);
-                        else stopGenerator = stopGenerator;
                         error = true;
                     }
                 } else if (GoalNode.FOR_NOT_ANY == goal.Mode) {
@@ -421,14 +416,11 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
                 if (GoalNode.FOR_RANGE == goal.Mode) {
                     if (0 < goal.Min) {
                         if (null != observer && reportError) stopGenerator = observer.GenerateError (ErrorCode.InvalidForRange, goal, solutions);
-                        else stopGenerator = stopGenerator;
                     }
                 } else if (GoalNode.FOR_SOME == goal.Mode) {
                     if (null != observer && reportError) stopGenerator = observer.GenerateError (ErrorCode.InvalidForSome, goal, solutions);
-                    else stopGenerator = stopGenerator;
                 } else if (GoalNode.FOR_ONE == goal.Mode) {
                     if (null != observer && reportError) stopGenerator = observer.GenerateError (ErrorCode.InvalidForOne, goal, solutions);
-                    else stopGenerator = stopGenerator;
                 } else if (GoalNode.FOR_NONE == goal.Mode) {
                     // FOR_NONE and FOR_NOT_ANY emit children only when the goal failed.
                     if (goal.HasGoal) {
@@ -449,7 +441,6 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
                     // Other modes with no solutions go to FailedGoal, which lets a choose move to
                     // its next branch.
                     if (null != observer) stopGenerator = observer.FailedGoal (goal);
-                    else stopGenerator = stopGenerator;
                 }
             }
             return (null != solutions);

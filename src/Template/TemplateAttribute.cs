@@ -53,9 +53,9 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template {
                 // The result is namespace, prefix and local name, in that order.
                 string [] data = TemplateElement.ParseQName (xmlWriter, qName);
                 if (null != data) {
-                    ns = data [0] as string;
-                    prefix = data [1] as string;
-                    localName = data [2] as string;
+                    ns = data [0];
+                    prefix = data [1];
+                    localName = data [2];
                 } else {
                     throw new Exception ("Can't parse QName: " + qName);
                 }

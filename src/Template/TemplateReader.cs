@@ -270,8 +270,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template
 						if (name == null) {
 							throw new Exception("Attribute node requires a name attribute.");
 						}
-						TemplateAttribute attribute = (TemplateAttribute)template.CreateAttribute(GenSym(), name, selectStr);
-						return attribute;
+						return template.CreateAttribute(GenSym(), name, selectStr);
 					}
 				} else if ("call".Equals(xmlNode.LocalName)) {
 					string idref = xmlNode.GetAttribute("idref");
@@ -328,8 +327,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template
 				// With no query attribute, the element is copied as is. Any "atts" attribute is
 				// left for TemplateElement to expand.
 				if (matchAttribute == null || mode == -1) {
-					TemplateElement te = (TemplateElement)template.CreateElement(GenSym(), xmlNode.NamespaceURI, xmlNode.LocalName, xmlNode.Prefix, xmlNode.Attributes);
-					return te;
+					return template.CreateElement(GenSym(), xmlNode.NamespaceURI, xmlNode.LocalName, xmlNode.Prefix, xmlNode.Attributes);
 				}
 				GoalNode goal = template.CreateGoal(GenSym(), mode);
 				string matchAttributeValue = matchAttribute.Value;
@@ -449,8 +447,7 @@ namespace ESRI.ArcGIS.MetadataTranslator.Template
 		private IDisjunction ParseClause(string strClause) {
 			Scanner aScanner = new Scanner(strClause);
 			MetaParser aParser = new MetaParser(aScanner, ns);
-			IDisjunction disj = aParser.ParseDisjunction();
-			return disj;
+			return aParser.ParseDisjunction();
 		}
 
 
